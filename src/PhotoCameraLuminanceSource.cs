@@ -45,9 +45,9 @@ namespace SYVANEX.Express
                 row = new sbyte[Width];
             }
 
-            for (Int32 x = 0; x < Height; x++)
+            for (Int32 x = 0; x < Width; x++)
             {
-                row[x] = (sbyte)PreviewBufferY[x * Width + y];
+                row[x] = (sbyte)PreviewBufferY[y * Width + x];
 
             }
             return row;

@@ -18,7 +18,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Media.Imaging;
 using SYVANEX.Express.Data;
-using Microsoft.Phone.Net.NetworkInformation;
 using SmartMad.Ads.WindowsPhone7.WPF;
 using SmartMad.Ads.WindowsPhone7;
 using Microsoft.Phone.Tasks;
@@ -240,6 +239,10 @@ namespace SYVANEX.Express.View
                 if (state == "3") //3－签收
                 {
                     this.checkedImage.Visibility = Visibility.Visible;
+                }
+                else
+                {
+                    this.checkedImage.Visibility = Visibility.Collapsed;
                 }
 
                 //data

@@ -179,6 +179,7 @@ namespace SYVANEX.Express.ViewModel
             {
                 newRecently = new Recently
                 {
+                    ExpressName = expressName,
                     ExpressCode = expressCode,
                     ExpressNumber = expressNumber,
                     LogoUrl = logoUrl,
