@@ -105,12 +105,12 @@ namespace PhoneHost
                     Console.WriteLine("[app closed]");
                     return false;
                 case "deactivate":
-                    page.NavigatedFrom(new System.Windows.Navigation.NavigationEventArgs(null, null));
+                    page.NavigatedFrom(new System.Windows.Navigation.NavigationEventArgs(null));
                     PhoneApplicationService.Current.Deactivate();
                     break;
                 case "activate":
                     PhoneApplicationService.Current.Activate();
-                    frame.Show(page, null);
+                    frame.Show(page);
                     break;
                 case "camera":
                     PhotoCamera.PreviewFile = words[1];

@@ -25,12 +25,7 @@ namespace System.Windows.Controls
         public object Content
         {
             get { return content; }
-            set
-            {
-                RemoveLogical(content as FrameworkElement);
-                content = value;
-                AddLogical(value as FrameworkElement);
-            }
+            set { content = ReplaceLogical(content, value); }
         }
 
         internal override void AddChild(object child) { Content = child; }
@@ -75,12 +70,7 @@ namespace System.Windows.Controls
         public UIElement Child
         {
             get { return child; }
-            set
-            {
-                RemoveLogical(child as FrameworkElement);
-                child = value;
-                AddLogical(value as FrameworkElement);
-            }
+            set { child = ReplaceLogical(child, value); }
         }
 
         internal override void AddChild(object value) { Child = (UIElement)value; }
@@ -226,12 +216,7 @@ namespace System.Windows.Controls.Primitives
         public UIElement Child
         {
             get { return child; }
-            set
-            {
-                RemoveLogical(child as FrameworkElement);
-                child = value;
-                AddLogical(value as FrameworkElement);
-            }
+            set { child = ReplaceLogical(child, value); }
         }
 
         public bool IsOpen

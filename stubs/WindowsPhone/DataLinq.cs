@@ -126,7 +126,7 @@ namespace System.Data.Linq
 
 namespace System.Data.Linq.Mapping
 {
-    public enum AutoSync { Default, Always, Never, OnInsert, OnUpdate }
+    public enum AutoSync { Default, OnInsert }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class TableAttribute : Attribute { }

@@ -1,9 +1,10 @@
-// Stand-in for the phone's camera (Microsoft.Devices.PhotoCamera): its preview is the grayscale PGM
-// (P5) picture that the host's "camera FILE" points it at, and it is initialized in the background
-// as on the phone, once it has a picture. And for the old ZXing port (com.google.zxing) that the barcode page calls: the
-// reader hands on to ZXing.Net for the decoding, the luminance source's rows and matrix passed
-// through as they are.
+// Stand-in for the phone's camera (Microsoft.Devices.PhotoCamera): its preview is the grayscale
+// PGM (P5) picture that the host's "camera FILE" points it at, and it is initialized in the
+// background as on the phone, once it has a picture. And for the old ZXing port (com.google.zxing)
+// that the barcode page calls: the reader hands on to ZXing.Net for the decoding, the luminance
+// source's rows and matrix passed through as they are.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Threading;
@@ -12,10 +13,7 @@ using System.Windows.Threading;
 
 namespace Microsoft.Devices
 {
-    public class CameraOperationCompletedEventArgs : EventArgs
-    {
-        public bool Succeeded { get; internal set; }
-    }
+    public class CameraOperationCompletedEventArgs : EventArgs { }
 
     public class PhotoCamera : IDisposable
     {
@@ -32,7 +30,7 @@ namespace Microsoft.Devices
                 Interlocked.Decrement(ref Dispatcher.Pending);
                 if (disposed || PreviewFile == null) return;
                 ReadPreview();
-                if (Initialized != null) Initialized(this, new CameraOperationCompletedEventArgs { Succeeded = true });
+                if (Initialized != null) Initialized(this, new CameraOperationCompletedEventArgs());
             }));
         }
 
@@ -44,14 +42,19 @@ namespace Microsoft.Devices
         {
             byte[] bytes = File.ReadAllBytes(PreviewFile);
             int position = 0;
-            var fields = new string[4];
-            for (int i = 0; i < 4; i++)
+            var fields = new List<string>();
+            while (fields.Count < 4)
             {
-                while (char.IsWhiteSpace((char)bytes[position]) || bytes[position] == '#')
-                    if (bytes[position] == '#') while (bytes[position] != '\n') position++; else position++;
-                int start = position;
-                while (!char.IsWhiteSpace((char)bytes[position])) position++;
-                fields[i] = Encoding.ASCII.GetString(bytes, start, position - start);
+                if (bytes[position] == '#')
+                    while (bytes[position] != '\n') position++;
+                else if (char.IsWhiteSpace((char)bytes[position]))
+                    position++;
+                else
+                {
+                    int start = position;
+                    while (!char.IsWhiteSpace((char)bytes[position])) position++;
+                    fields.Add(Encoding.ASCII.GetString(bytes, start, position - start));
+                }
             }
             if (fields[0] != "P5") throw new InvalidDataException("not a binary PGM picture: " + PreviewFile);
             PreviewResolution = new Size(int.Parse(fields[1]), int.Parse(fields[2]));

@@ -77,7 +77,7 @@ namespace System.Windows.Media.Imaging
 
 namespace System.Windows.Media.Animation
 {
-    public enum EasingMode { EaseOut, EaseIn, EaseInOut }
+    public enum EasingMode { EaseOut }
 
     public interface IEasingFunction { }
 

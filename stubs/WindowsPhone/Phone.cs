@@ -17,16 +17,11 @@ namespace System.Windows.Navigation
 {
     public class NavigationEventArgs : EventArgs
     {
-        public NavigationEventArgs(object content, Uri uri) { Content = content; Uri = uri; }
+        internal NavigationEventArgs(object content) { Content = content; }
         public object Content { get; private set; }
-        public Uri Uri { get; private set; }
     }
 
-    public class NavigationFailedEventArgs : EventArgs
-    {
-        public NavigationFailedEventArgs(Uri uri) { Uri = uri; }
-        public Uri Uri { get; private set; }
-    }
+    public class NavigationFailedEventArgs : EventArgs { }
 
     public class NavigationService
     {
@@ -99,19 +94,19 @@ namespace Microsoft.Phone.Controls
             XElement xaml = XamlLoader.ReadXaml(assembly, parts[0]);
             if (xaml == null)
             {
-                if (NavigationFailed != null) NavigationFailed(this, new NavigationFailedEventArgs(source));
+                if (NavigationFailed != null) NavigationFailed(this, new NavigationFailedEventArgs());
                 return false;
             }
             var page = (PhoneApplicationPage)Activator.CreateInstance(assembly.GetType((string)xaml.Attribute(XamlLoader.X + "Class")));
             page.NavigationContext = new NavigationContext(parts.Length > 1 ? parts[1] : "");
             if (Content != null) backStack.Push((PhoneApplicationPage)Content);
-            Show(page, source);
+            Show(page);
             return true;
         }
 
-        internal void Show(PhoneApplicationPage page, Uri uri)
+        internal void Show(PhoneApplicationPage page)
         {
-            var e = new NavigationEventArgs(page, uri);
+            var e = new NavigationEventArgs(page);
             var old = Content as PhoneApplicationPage;
             if (old != null && old != page) old.NavigatedFrom(e);
             page.NavigationService = new NavigationService(this);
@@ -128,10 +123,10 @@ namespace Microsoft.Phone.Controls
             if (page.BackKey()) return false;
             if (backStack.Count == 0)
             {
-                page.NavigatedFrom(new NavigationEventArgs(null, null));
+                page.NavigatedFrom(new NavigationEventArgs(null));
                 return true;
             }
-            Show(backStack.Pop(), null);
+            Show(backStack.Pop());
             return false;
         }
     }

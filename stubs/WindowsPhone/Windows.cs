@@ -136,6 +136,14 @@ namespace System.Windows
             if (child != null && Kids.Remove(child)) child.Parent = null;
         }
 
+        /// <summary>Puts a new child in the place of the old one; returns the new one.</summary>
+        internal T ReplaceLogical<T>(T oldChild, T newChild)
+        {
+            RemoveLogical(oldChild as FrameworkElement);
+            AddLogical(newChild as FrameworkElement);
+            return newChild;
+        }
+
         /// <summary>Evaluates the bindings of this element and of the children that inherit its DataContext.</summary>
         internal void Refresh()
         {
@@ -215,7 +223,7 @@ namespace System.Windows
     }
 
     public enum MessageBoxButton { OK, OKCancel }
-    public enum MessageBoxResult { None, OK, Cancel }
+    public enum MessageBoxResult { OK, Cancel }
 
     /// <summary>Prints the message; an OK/Cancel question is answered by the host's next input line.</summary>
     public static class MessageBox
