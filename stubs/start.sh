@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Starts the web-service replacement (stubs/Services) on 127.0.0.1 and the phone host with the app,
+# Starts the web-service replacement (stubs/Services), reached at 127.0.0.1, and the phone host with the app,
 # the host with http_proxy pointed at the services. Commands are read from standard input.
 # PORT (default 8765) and PARCELS (default stubs/Services/parcels.tsv) may be set.
 set -eu
