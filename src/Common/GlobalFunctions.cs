@@ -66,7 +66,8 @@ namespace SYVANEX.Express.Common
                         {
                             isoStroe.DeleteFile("" + "temp" + ".mp3");
                         }
-                        using (System.IO.IsolatedStorage.IsolatedStorageFileStream targetStream = new System.IO.IsolatedStorage.IsolatedStorageFileStream("" + "temp" + ".mp3", System.IO.FileMode.Create, isoStroe))
+                        // The player reads the clip from this stream, so it is rewound and left open.
+                        System.IO.IsolatedStorage.IsolatedStorageFileStream targetStream = new System.IO.IsolatedStorage.IsolatedStorageFileStream("" + "temp" + ".mp3", System.IO.FileMode.Create, isoStroe);
                         {
                             System.IO.Stream stream = e.Result;
                             stream.Position = 0;
@@ -74,6 +75,7 @@ namespace SYVANEX.Express.Common
                             stream.Read(b, 0, (int)stream.Length);
                             targetStream.Write(b, 0, (int)stream.Length);
                             targetStream.Flush();
+                            targetStream.Position = 0;
                             App.AppMediaElement.SetSource(targetStream);
                             stream.Dispose();
                         }
@@ -123,6 +125,7 @@ namespace SYVANEX.Express.Common
             catch (Exception e)
             {
                 MessageBox.Show(e.Message);
+                _isOpeningTask = false;
             }
         }
 
@@ -139,7 +142,11 @@ namespace SYVANEX.Express.Common
 
                 _isOpeningTask = false;
             }
-            catch { }
+            catch (Exception e)
+            {
+                MessageBox.Show(e.Message);
+                _isOpeningTask = false;
+            }
         }
 
         public static void OpenMarketPlace()
@@ -152,7 +159,7 @@ namespace SYVANEX.Express.Common
                 marketPlaceDetailTask.Show();
                 _isOpeningTask = false;
             }
-            catch { }
+            catch { _isOpeningTask = false; }
         }
 
         public static void OpenPhoneCell(string number, string displayname = "")
@@ -167,7 +174,7 @@ namespace SYVANEX.Express.Common
                 phoneCallTask.Show();
                 _isOpeningTask = false;
             }
-            catch { }
+            catch { _isOpeningTask = false; }
         }
 
         public static bool Match(string input, string pattern)
@@ -178,7 +185,7 @@ namespace SYVANEX.Express.Common
 
         public static bool IsEmail(string input)
         {
-            string pattern = @"\w+([-+.]\w+-)*@\w+([-.]\w+)*\.\w+([-.]\w+)*";
+            string pattern = @"^\w+([-+.]\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$";
             return Match(input, pattern);
         }
     }

@@ -39,7 +39,7 @@ namespace SYVANEX.Express.Model
 
             if (!bExists)
             {
-                IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication();
+                using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
                 using (Stream resourceReader = Application.GetResourceStream(new Uri("Resources/db.sdf", UriKind.Relative)).Stream)
                 {
                     using (IsolatedStorageFileStream fileWriter = store.CreateFile("db.sdf"))

@@ -179,75 +179,86 @@ namespace SYVANEX.Express.View
                 }
             }
 
-            WebResponse response = request.EndGetResponse(asyncResult);
+            try
+            {
+                WebResponse response = request.EndGetResponse(asyncResult);
 
-            string message = "";
-            string status = "";
+                string message = "";
+                string status = "";
 
-            ObservableCollection<data> newDataList = new ObservableCollection<data>();
+                ObservableCollection<data> newDataList = new ObservableCollection<data>();
 
-            //加载响应流
-            Stream responseStream = response.GetResponseStream();
+                //加载响应流
+                Stream responseStream = response.GetResponseStream();
 
-            //load xml
-            XElement root = XElement.Load(responseStream);
-            //close the stream.
-            responseStream.Dispose();
-            //close the response.
-            response.Dispose();
+                //load xml
+                XElement root = XElement.Load(responseStream);
+                //close the stream.
+                responseStream.Dispose();
+                //close the response.
+                response.Dispose();
 
-            //get message and status
-            message = root.Descendants("message").First().Value.ToString();
-            status = root.Descendants("status").First().Value.ToString();
+                //get message and status
+                message = root.Descendants("message").First().Value.ToString();
+                status = root.Descendants("status").First().Value.ToString();
 
-            //if error message
-            if (status != "1")
+                //if error message
+                if (status != "1")
+                {
+                    Deployment.Current.Dispatcher.BeginInvoke(() =>
+                        {
+                            MessageBox.Show("请确认单号是该公司快递；或" + message);
+                            this.ShowProgress = false;
+                            return;
+                        });
+                    return;
+                }
+
+                //get state
+                state = root.Descendants("state").First().Value.ToString();
+                //get the xml input information two the newDataList collection
+                foreach (XElement xe in root.Descendants("data"))
+                {
+                    data dt = new data();
+                    dt.time = Convert.ToDateTime(xe.Element("time").Value);
+                    dt.context = xe.Element("context").Value;
+                    newDataList.Add(dt);
+                }
+
+                //dispalay in Ui thread
+                Deployment.Current.Dispatcher.BeginInvoke(() =>
+                {
+                    this.ShowProgress = false;
+                    App.ViewModel.KuaidiDatas = newDataList;
+                    this.trackResult.ItemsSource = newDataList;
+
+                    //queryLogoImage
+                    this.queryLogoImage.Source = new BitmapImage(new Uri(logourl, UriKind.Absolute));
+                    this.queryLogoImage.Visibility = Visibility.Visible;
+
+                    this.expressNumberTextBlock.Text = string.Format("{0}", expressnumber);
+
+                    if (state == "3") //3－签收
+                    {
+                        this.checkedImage.Visibility = Visibility.Visible;
+                    }
+                    else
+                    {
+                        this.checkedImage.Visibility = Visibility.Collapsed;
+                    }
+
+                    //data
+                    App.ViewModel.AddOrUpdateRecently(expressname, expresscode, expressnumber, logourl, state);
+                });
+            }
+            catch (Exception)
             {
                 Deployment.Current.Dispatcher.BeginInvoke(() =>
                     {
-                        MessageBox.Show("请确认单号是该公司快递；或" + message);
+                        MessageBox.Show("请检查手机网络！");
                         this.ShowProgress = false;
-                        return;
                     });
-                return;
             }
-
-            //get state
-            state = root.Descendants("state").First().Value.ToString();
-            //get the xml input information two the newDataList collection
-            foreach (XElement xe in root.Descendants("data"))
-            {
-                data dt = new data();
-                dt.time = Convert.ToDateTime(xe.Element("time").Value);
-                dt.context = xe.Element("context").Value;
-                newDataList.Add(dt);
-            }
-
-            //dispalay in Ui thread
-            Deployment.Current.Dispatcher.BeginInvoke(() =>
-            {
-                this.ShowProgress = false;
-                App.ViewModel.KuaidiDatas = newDataList;
-                this.trackResult.ItemsSource = newDataList;
-
-                //queryLogoImage
-                this.queryLogoImage.Source = new BitmapImage(new Uri(logourl, UriKind.Absolute));
-                this.queryLogoImage.Visibility = Visibility.Visible;
-
-                this.expressNumberTextBlock.Text = string.Format("{0}", expressnumber);
-
-                if (state == "3") //3－签收
-                {
-                    this.checkedImage.Visibility = Visibility.Visible;
-                }
-                else
-                {
-                    this.checkedImage.Visibility = Visibility.Collapsed;
-                }
-
-                //data
-                App.ViewModel.AddOrUpdateRecently(expressname, expresscode, expressnumber, logourl, state);
-            });
         }
 
         /// <summary>

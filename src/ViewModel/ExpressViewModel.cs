@@ -9,7 +9,7 @@ using SYVANEX.Express.Common;
 
 namespace SYVANEX.Express.ViewModel
 {
-    public class ExpressViewModel
+    public class ExpressViewModel : INotifyPropertyChanged
     {
         private ExpressContext db;
         private ObservableCollection<ExpressCompany> expresses;
@@ -77,7 +77,7 @@ namespace SYVANEX.Express.ViewModel
             set 
             { 
                 contacts = value; 
-                NotifyPropertyChanged("Phrase"); 
+                NotifyPropertyChanged("Contacts"); 
             }
         }
         public ObservableCollection<Recently> Recentlies

@@ -182,17 +182,19 @@ namespace System.Windows.Controls
         public bool AutoPlay { get; set; }
         public double Volume { get; set; }
 
+        /// <summary>Reads the stream from where it stands, as the phone does.</summary>
         public void SetSource(Stream stream)
         {
             var buffer = new MemoryStream();
-            stream.Position = 0;
-            stream.CopyTo(buffer);
+            byte[] chunk = new byte[4096];
+            int n;
+            while ((n = stream.Read(chunk, 0, chunk.Length)) > 0) buffer.Write(chunk, 0, n);
             source = buffer.ToArray();
         }
 
         public void Play()
         {
-            Console.WriteLine("[MediaElement] playing " + source.Length + " bytes");
+            Console.WriteLine(source.Length == 0 ? "[MediaElement] media failed: no data" : "[MediaElement] playing " + source.Length + " bytes");
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using System.IO.IsolatedStorage;
 using System.Linq;
 using System.Windows;
@@ -34,6 +35,8 @@ namespace ExpressAssistant.Tests
             Assert.Equal(new[] { "百世快递", "德邦", "EMS", "申通快递", "顺丰速运", "天天快递", "圆通速递", "韵达快递", "宅急送", "中通快递" },
                 picker.Items.Cast<ExpressCompany>().Select(c => c.ExpressName));
             Assert.Equal(0, picker.SelectedIndex);
+            App.ViewModel.Expresses = new ObservableCollection<ExpressCompany>(App.ViewModel.Expresses.Take(1));
+            Assert.Single(picker.Items);
             Assert.Contains("TextBlock expressItemName \"德邦\"", shown);
             Assert.Contains("ListPicker lp_pageSize selected=0", shown);
             Assert.Contains("AdView adView1\n", shown);

@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Windows;
 using System.Windows.Controls;
 using SYVANEX.Express;
@@ -45,6 +47,17 @@ namespace ExpressAssistant.Tests
             WriteParcels("shunfeng\t912345678901\t5\t2026-12-18 09:00:00\t派送中");
             Run(phone, QuerySf);
             Assert.Equal(new[] { "912345678901/5", "YT100/2" }, App.ViewModel.Recentlies.Select(r => r.ExpressNumber + "/" + r.State));
+
+            // The services can't be reached.
+            var closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            IWebProxy services = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)closed.LocalEndpoint).Port);
+            closed.Stop();
+            try { printed = Run(phone, QueryYt + "show"); }
+            finally { WebRequest.DefaultWebProxy = services; }
+            Assert.Contains("[MessageBox] 请检查手机网络！", printed);
+            Assert.Contains("[PanoramaPage] progress off", printed);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.IO.IsolatedStorage;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Controls;
@@ -55,9 +56,9 @@ namespace ExpressAssistant.Tests
             try
             {
                 GlobalFunctions.Speak(grid, "zh-CN", "你好");
-                Assert.True(SpinWait.SpinUntil(() => grid.Children.Count == 1, 30000));
+                Assert.True(SpinWait.SpinUntil(() => printed.ToString().Contains("[MediaElement]"), 30000));
                 GlobalFunctions.Speak(grid, "zh-CN", "快递到了");
-                Assert.True(SpinWait.SpinUntil(() => grid.Children.Count == 1, 30000));
+                Assert.True(SpinWait.SpinUntil(() => printed.ToString().Split("[MediaElement]").Length == 3, 30000));
             }
             finally
             {
@@ -66,13 +67,11 @@ namespace ExpressAssistant.Tests
 
             Assert.Same(App.AppMediaElement, grid.Children[0]);
             Assert.Equal(2, printed.ToString().Split("[MediaElement] playing").Length - 1);
-            using (var store = IsolatedStorageFile.GetUserStoreForApplication())
-            using (var reader = new StreamReader(store.OpenFile("temp.mp3", FileMode.Open), Encoding.ASCII))
-            {
-                string wav = reader.ReadToEnd();
-                Assert.StartsWith("RIFF", wav);
-                Assert.Equal("WAVE", wav.Substring(8, 4));
-            }
+            using (var store = IsolatedStorageFile.GetUserStoreForApplication()) Assert.True(store.FileExists("temp.mp3"));
+            // The player holds temp.mp3 open; the clip it read from there is the service's speech.
+            var clip = (byte[])typeof(MediaElement).GetField("source", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(App.AppMediaElement);
+            Assert.Equal("RIFF", Encoding.ASCII.GetString(clip, 0, 4));
+            Assert.Equal("WAVE", Encoding.ASCII.GetString(clip, 8, 4));
         }
     }
 }
