@@ -38,13 +38,20 @@ namespace ExpressAssistant.Tests
                          "yuantong\tYT100\t2\t2026-12-18 08:45:00\t正在派送");
             if (port == 0)
             {
-                var free = new TcpListener(IPAddress.Loopback, 0);
-                free.Start();
-                port = ((IPEndPoint)free.LocalEndpoint).Port;
-                free.Stop();
+                port = FreePort();
                 Services.Server.Start(port, Parcels);
                 WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
             }
+        }
+
+        /// <summary>A loopback port that nothing listens on.</summary>
+        protected static int FreePort()
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            return port;
         }
 
         protected static void WriteParcels(params string[] rows)

@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Windows;
 using System.Windows.Controls;
 using SYVANEX.Express;
@@ -49,11 +48,8 @@ namespace ExpressAssistant.Tests
             Assert.Equal(new[] { "912345678901/5", "YT100/2" }, App.ViewModel.Recentlies.Select(r => r.ExpressNumber + "/" + r.State));
 
             // The services can't be reached.
-            var closed = new TcpListener(IPAddress.Loopback, 0);
-            closed.Start();
             IWebProxy services = WebRequest.DefaultWebProxy;
-            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)closed.LocalEndpoint).Port);
-            closed.Stop();
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + FreePort());
             try { printed = Run(phone, QueryYt + "show"); }
             finally { WebRequest.DefaultWebProxy = services; }
             Assert.Contains("[MessageBox] 请检查手机网络！", printed);
