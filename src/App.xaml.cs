@@ -84,7 +84,7 @@ namespace SYVANEX.Express
             // used if it is in UISupportLanguages, else zh-CN. For example, an en-US phone with
             // nothing stored gets zh-CN. The result is saved, so later launches skip this
             // detection.
-            GlobalSettings.Language = PersistHelper.LoadSetttingFromStorage<string>(Constants.S_Language, "");
+            GlobalSettings.Language = PersistHelper.LoadSettingFromStorage<string>(Constants.S_Language, "");
             string language = GlobalSettings.Language;
             if (language == "")
             {
@@ -98,7 +98,7 @@ namespace SYVANEX.Express
 
             // Loading and saving back pins PageSize to the stored value. When nothing is stored,
             // 10 is used and written.
-            GlobalSettings.PageSize = PersistHelper.LoadSetttingFromStorage<int>(Constants.S_PageSize, 10);
+            GlobalSettings.PageSize = PersistHelper.LoadSettingFromStorage<int>(Constants.S_PageSize, 10);
 
         }
 

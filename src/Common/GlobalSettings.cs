@@ -21,7 +21,7 @@ namespace SYVANEX.Express.Common
             {
                 if (pageSize <= 0)
                 {
-                    pageSize = PersistHelper.LoadSetttingFromStorage<int>(Constants.S_PageSize, 10);
+                    pageSize = PersistHelper.LoadSettingFromStorage<int>(Constants.S_PageSize, 10);
                 }
 
                 return pageSize;
@@ -42,7 +42,7 @@ namespace SYVANEX.Express.Common
                 // storage again on every access.
                 if (String.IsNullOrEmpty(language))
                 {
-                    language = PersistHelper.LoadSetttingFromStorage<string>(Constants.S_Language, "");
+                    language = PersistHelper.LoadSettingFromStorage<string>(Constants.S_Language, "");
                 }
 
                 return language;
@@ -60,7 +60,7 @@ namespace SYVANEX.Express.Common
             {
                 if (String.IsNullOrEmpty(lastSource))
                 {
-                    lastSource = PersistHelper.LoadSetttingFromStorage<string>(Constants.S_LastSource, "");
+                    lastSource = PersistHelper.LoadSettingFromStorage<string>(Constants.S_LastSource, "");
                 }
 
                 return lastSource;
@@ -78,7 +78,7 @@ namespace SYVANEX.Express.Common
             {
                 // FromIndex and ToIndex read storage on every get. The static fields only keep the
                 // last value read or written.
-                fromIndex = PersistHelper.LoadSetttingFromStorage<int>(Constants.S_FromIndex, 0);
+                fromIndex = PersistHelper.LoadSettingFromStorage<int>(Constants.S_FromIndex, 0);
                 return fromIndex;
             }
             set
@@ -92,7 +92,7 @@ namespace SYVANEX.Express.Common
         {
             get
             {
-                toIndex = PersistHelper.LoadSetttingFromStorage<int>(Constants.S_ToIndex, 0);
+                toIndex = PersistHelper.LoadSettingFromStorage<int>(Constants.S_ToIndex, 0);
                 return toIndex;
             }
             set

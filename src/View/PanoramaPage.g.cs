@@ -21,7 +21,7 @@ namespace SYVANEX.Express.View
         internal Microsoft.Phone.Controls.ListPicker lp_language;
         internal Microsoft.Phone.Controls.ListPicker lp_pageSize;
         internal System.Windows.Controls.Image saveImage;
-        internal System.Windows.Controls.Button remomeAdButton;
+        internal System.Windows.Controls.Button removeAdButton;
         internal SmartMad.Ads.WindowsPhone7.WPF.AdView adView3;
 
         private bool _contentLoaded;
@@ -56,7 +56,7 @@ namespace SYVANEX.Express.View
             this.lp_language = ((Microsoft.Phone.Controls.ListPicker)(this.FindName("lp_language")));
             this.lp_pageSize = ((Microsoft.Phone.Controls.ListPicker)(this.FindName("lp_pageSize")));
             this.saveImage = ((System.Windows.Controls.Image)(this.FindName("saveImage")));
-            this.remomeAdButton = ((System.Windows.Controls.Button)(this.FindName("remomeAdButton")));
+            this.removeAdButton = ((System.Windows.Controls.Button)(this.FindName("removeAdButton")));
             this.adView3 = ((SmartMad.Ads.WindowsPhone7.WPF.AdView)(this.FindName("adView3")));
         }
     }

@@ -35,7 +35,7 @@ namespace SYVANEX.Express.View
             set { SetValue(ShowProgressProperty, value); }
         }
         private LongListSelector currentSelector;
-        private WindowsPhone.Helpers.PopupCotainer pc;
+        private WindowsPhone.Helpers.PopupContainer pc;
         private string expressName = "";
         private string expressNumber = "";
 
@@ -415,7 +415,7 @@ namespace SYVANEX.Express.View
                 this.adView4.Visibility = Visibility.Collapsed;
                 this.recentlyListBox.Height += 72;
 
-                this.remomeAdButton.Visibility = Visibility.Collapsed;
+                this.removeAdButton.Visibility = Visibility.Collapsed;
             }
             else
             {
@@ -423,7 +423,7 @@ namespace SYVANEX.Express.View
                 this.adView2.Visibility = Visibility.Visible;
                 this.adView3.Visibility = Visibility.Visible;
                 this.adView4.Visibility = Visibility.Visible;
-                this.remomeAdButton.Visibility = Visibility.Visible;
+                this.removeAdButton.Visibility = Visibility.Visible;
             }
 
             string language = GlobalSettings.Language;
@@ -521,7 +521,7 @@ namespace SYVANEX.Express.View
                 MessageBox.Show("没有信息可以共享。");
                 return;
             }
-            pc = new WindowsPhone.Helpers.PopupCotainer(this);
+            pc = new WindowsPhone.Helpers.PopupContainer(this);
             ShareListUserControl sluc = new ShareListUserControl(expressName, expressNumber);
             pc.Show(sluc);
         }
@@ -656,7 +656,7 @@ namespace SYVANEX.Express.View
 
         }
 
-        private void remomeAdButton_Tap(object sender, System.Windows.Input.GestureEventArgs e)
+        private void removeAdButton_Tap(object sender, System.Windows.Input.GestureEventArgs e)
         {
             MessageBoxResult result = MessageBox.Show("移除广告，购买完整版", "完整版", MessageBoxButton.OKCancel);
             if (result == MessageBoxResult.OK)

@@ -10,7 +10,7 @@ namespace WPCommon
         /// <summary>
         /// The stored value, or defaultValue when nothing is stored under the key.
         /// </summary>
-        public static T LoadSetttingFromStorage<T>(string key, T defaultValue)
+        public static T LoadSettingFromStorage<T>(string key, T defaultValue)
         {
             IsolatedStorageSettings settings = IsolatedStorageSettings.ApplicationSettings;
             return settings.Contains(key) ? (T)settings[key] : defaultValue;

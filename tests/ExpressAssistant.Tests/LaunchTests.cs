@@ -20,7 +20,7 @@ namespace ExpressAssistant.Tests
             PersistHelper.SaveSettingToStorage(Constants.S_FromIndex, 3);
             Assert.Equal(3, GlobalSettings.FromIndex);
             GlobalSettings.ToIndex = 5;
-            Assert.Equal(5, PersistHelper.LoadSetttingFromStorage(Constants.S_ToIndex, 0));
+            Assert.Equal(5, PersistHelper.LoadSettingFromStorage(Constants.S_ToIndex, 0));
         }
 
         [Fact]
@@ -29,8 +29,8 @@ namespace ExpressAssistant.Tests
             string shown = Run(Start(), "show");
 
             using (var store = IsolatedStorageFile.GetUserStoreForApplication()) Assert.True(store.FileExists("db.sdf"));
-            Assert.Equal("zh-CN", PersistHelper.LoadSetttingFromStorage(Constants.S_Language, ""));
-            Assert.Equal(10, PersistHelper.LoadSetttingFromStorage(Constants.S_PageSize, 0));
+            Assert.Equal("zh-CN", PersistHelper.LoadSettingFromStorage(Constants.S_Language, ""));
+            Assert.Equal(10, PersistHelper.LoadSettingFromStorage(Constants.S_PageSize, 0));
             var picker = Element<ListPicker>("expressNamePicker");
             Assert.Equal(new[] { "百世快递", "德邦", "EMS", "申通快递", "顺丰速运", "天天快递", "圆通速递", "韵达快递", "宅急送", "中通快递" },
                 picker.Items.Cast<ExpressCompany>().Select(c => c.ExpressName));
@@ -40,7 +40,7 @@ namespace ExpressAssistant.Tests
             Assert.Contains("TextBlock expressItemName \"德邦\"", shown);
             Assert.Contains("ListPicker lp_pageSize selected=0", shown);
             Assert.Contains("AdView adView1\n", shown);
-            Assert.Contains("Button remomeAdButton \"移除广告\"\n", shown);
+            Assert.Contains("Button removeAdButton \"移除广告\"\n", shown);
         }
 
         [Fact]

@@ -54,7 +54,7 @@ namespace ExpressAssistant.Tests
         public void PageSizesMapToPickerIndexesAndBack(int index, int pageSize)
         {
             Run(Start(), "select lp_pageSize " + index + "\ntap saveImage");
-            Assert.Equal(pageSize, PersistHelper.LoadSetttingFromStorage(Constants.S_PageSize, 0));
+            Assert.Equal(pageSize, PersistHelper.LoadSettingFromStorage(Constants.S_PageSize, 0));
 
             Start();
             Assert.Equal(index, Element<ListPicker>("lp_pageSize").SelectedIndex);
@@ -68,7 +68,7 @@ namespace ExpressAssistant.Tests
             string printed = Run(Start(), "tap saveImage");
 
             Assert.Contains("[MessageBox] 重启应用以便语言修改生效。", printed);
-            Assert.Equal("zh-CN", PersistHelper.LoadSetttingFromStorage(Constants.S_Language, ""));
+            Assert.Equal("zh-CN", PersistHelper.LoadSettingFromStorage(Constants.S_Language, ""));
         }
     }
 }

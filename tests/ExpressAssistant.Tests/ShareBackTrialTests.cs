@@ -48,7 +48,7 @@ namespace ExpressAssistant.Tests
         [Fact]
         public void RemoveAdsOpensTheMarketplaceOnlyWhenConfirmed()
         {
-            string printed = Run(Start(), "tap remomeAdButton\nok\ntap remomeAdButton\ncancel");
+            string printed = Run(Start(), "tap removeAdButton\nok\ntap removeAdButton\ncancel");
 
             Assert.Equal(2, Regex.Matches(printed, "移除广告，购买完整版").Count);
             Assert.Single(Regex.Matches(printed, "\\[MarketplaceDetailTask\\]"));
@@ -65,7 +65,7 @@ namespace ExpressAssistant.Tests
                 Run(phone, "deactivate\nactivate");
 
                 Assert.False(App.IsTrial);
-                Assert.All(new[] { "adView1", "adView2", "adView3", "adView4", "remomeAdButton" },
+                Assert.All(new[] { "adView1", "adView2", "adView3", "adView4", "removeAdButton" },
                     name => Assert.Equal(Visibility.Collapsed, Element<UIElement>(name).Visibility));
                 Assert.Equal(new[] { 402.0, 592.0, 592.0 },
                     new[] { "trackResult", "expressList", "recentlyListBox" }.Select(name => Element<FrameworkElement>(name).Height));

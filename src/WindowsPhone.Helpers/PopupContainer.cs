@@ -9,12 +9,12 @@ namespace WindowsPhone.Helpers
     /// <summary>
     /// Shows a control in a popup over a page. The page's back key closes the popup.
     /// </summary>
-    public class PopupCotainer
+    public class PopupContainer
     {
         private readonly PhoneApplicationPage page;
         private Popup popup;
 
-        public PopupCotainer(PhoneApplicationPage page)
+        public PopupContainer(PhoneApplicationPage page)
         {
             this.page = page;
         }
