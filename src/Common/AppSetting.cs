@@ -12,7 +12,7 @@ namespace SYVANEX.Express.Common
         /// <summary>
         /// 端口号
         /// </summary>
-        public static string Post { get; set; }
+        public static string Port { get; set; }
         /// <summary>
         /// 登录后回调的页面
         /// </summary>

@@ -13,7 +13,7 @@ namespace SYVANEX.Express.Model
         //数据库名称
         public readonly static string DBConnectionString = "Data Source=isostore:/db.sdf";
 
-        private static ExpressContext _poemDataContext = null;
+        private static ExpressContext _expressDataContext = null;
 
         /// <summary>
         /// 创建数据库
@@ -80,15 +80,15 @@ namespace SYVANEX.Express.Model
         /// <summary>
         /// 获取数据上下文
         /// </summary>
-        public static ExpressContext PoemDataContext
+        public static ExpressContext ExpressDataContext
         {
             get
             {
-                if (_poemDataContext == null)
+                if (_expressDataContext == null)
                 {
-                    _poemDataContext = new ExpressContext(DBConnectionString);
+                    _expressDataContext = new ExpressContext(DBConnectionString);
                 }
-                return _poemDataContext;
+                return _expressDataContext;
             }
         }
     }
