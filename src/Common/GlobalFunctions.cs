@@ -59,15 +59,15 @@ namespace SYVANEX.Express.Common
                 if (e.Result != null)
                 {
                     //MemoyStream超时,改用isolatedstroage实现  
-                    using (var isoStroe = System.IO.IsolatedStorage.IsolatedStorageFile.GetUserStoreForApplication())
+                    using (var isoStore = System.IO.IsolatedStorage.IsolatedStorageFile.GetUserStoreForApplication())
                     {
                         // The file name is fixed, so each call overwrites the previous clip.
-                        if (isoStroe.FileExists("" + "temp" + ".mp3"))
+                        if (isoStore.FileExists("temp.mp3"))
                         {
-                            isoStroe.DeleteFile("" + "temp" + ".mp3");
+                            isoStore.DeleteFile("temp.mp3");
                         }
                         // The player reads the clip from this stream, so it is rewound and left open.
-                        System.IO.IsolatedStorage.IsolatedStorageFileStream targetStream = new System.IO.IsolatedStorage.IsolatedStorageFileStream("" + "temp" + ".mp3", System.IO.FileMode.Create, isoStroe);
+                        System.IO.IsolatedStorage.IsolatedStorageFileStream targetStream = new System.IO.IsolatedStorage.IsolatedStorageFileStream("temp.mp3", System.IO.FileMode.Create, isoStore);
                         {
                             System.IO.Stream stream = e.Result;
                             stream.Position = 0;

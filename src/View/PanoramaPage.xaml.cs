@@ -150,8 +150,7 @@ namespace SYVANEX.Express.View
             HttpWebRequest request = (HttpWebRequest)asyncResult.AsyncState;
 
             Uri uri = request.RequestUri;
-            string queryString = uri.Query;
-            queryString = (uri.ToString()).Substring(uri.ToString().IndexOf('?') + 1);
+            string queryString = uri.ToString().Substring(uri.ToString().IndexOf('?') + 1);
 
             string[] kvs = queryString.Split('&');
             foreach (string kv in kvs)
@@ -199,8 +198,8 @@ namespace SYVANEX.Express.View
                 response.Dispose();
 
                 //get message and status
-                message = root.Descendants("message").First().Value.ToString();
-                status = root.Descendants("status").First().Value.ToString();
+                message = root.Descendants("message").First().Value;
+                status = root.Descendants("status").First().Value;
 
                 //if error message
                 if (status != "1")
@@ -215,7 +214,7 @@ namespace SYVANEX.Express.View
                 }
 
                 //get state
-                state = root.Descendants("state").First().Value.ToString();
+                state = root.Descendants("state").First().Value;
                 //get the xml input information two the newDataList collection
                 foreach (XElement xe in root.Descendants("data"))
                 {
@@ -385,7 +384,7 @@ namespace SYVANEX.Express.View
         private void expressNumber_ActionIconTapped(object sender, EventArgs e)
         {
             Focus();
-            NavigationService.Navigate(new Uri("/View/BarCode.xaml", UriKind.Relative));
+            NavigationService.Navigate(new Uri(Constants.P_BarCodePage, UriKind.Relative));
         }
 
         /// <summary>
@@ -631,7 +630,6 @@ namespace SYVANEX.Express.View
         {
             TextBlock tb = sender as TextBlock;
             Person p = tb.DataContext as Person;
-            string person = p.Name;
             string code = p.Code;
             this.mainPanorama.DefaultItem = this.mainPanorama.Items[0]; //查询界面
             QueryExpress(code);
@@ -641,7 +639,6 @@ namespace SYVANEX.Express.View
         {
             Image image = sender as Image;
             Person p = image.DataContext as Person;
-            string person = p.Name;
             string code = p.Code;
             this.mainPanorama.DefaultItem = this.mainPanorama.Items[0]; //查询界面
             QueryExpress(code);
